@@ -1,0 +1,50 @@
+using UnityEngine;
+
+public class GameTimer : MonoBehaviour {
+
+
+	float startTime;
+	float elapsedTime;
+	string StageTime;
+
+	public GUIText guitext;
+	public GUIText guitexts;
+
+	void Start(){
+		startTime = 0; 
+	}
+
+	/// <summary>
+	/// This is the only method that sets startTime to Time.time.
+	/// </summary>
+	void TimerStart(){
+		startTime = Time.time;
+
+	}
+	
+	void Update () {
+	  	// With startTime at 0, this equals the time since the game started.
+	  	elapsedTime = startTime + Time.time; 
+		StageTime = FormatTime (elapsedTime);
+
+
+
+		guitext.text = elapsedTime.ToString ();
+
+		guitexts.text = StageTime;
+
+	}
+
+	 /// <summary>
+	 /// Example: 125.5 s gives "02:05:50". The ms part is hundredths of a second.
+	 /// </summary>
+	 string  FormatTime(float time){
+		float timep =  time;
+		int min = (int)((timep / 60) % 60);
+		int sec = (int)(timep) % 60;
+		int ms 	= (int)(time * 100.0f);
+		ms %=100;
+		string npp = min.ToString("00") +":"+sec.ToString ("00")+":"+ ms.ToString ("00");
+		return npp;
+	}
+}
