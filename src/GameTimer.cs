@@ -23,8 +23,8 @@ public class GameTimer : MonoBehaviour {
 	}
 	
 	void Update () {
-	  	// With startTime at 0, this equals the time since the game started.
-	  	elapsedTime = startTime + Time.time; 
+	  	// The time since TimerStart, or since the game started while startTime is 0.
+	  	elapsedTime = Time.time - startTime; 
 		StageTime = FormatTime (elapsedTime);
 
 
