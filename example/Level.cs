@@ -27,8 +27,6 @@ public static class Level {
 			if (frame % 10 == 0)
 				Show (game);
 		}
-		if (Application.levelAsked != "LevelComplete")
-			return;
 		UILabel total = BuildResult ();
 		Engine.StartScene (16);
 		Engine.Frame (.1f);

@@ -42,7 +42,7 @@ namespace UnityEngine {
 			return components.OfType<T> ().FirstOrDefault ();
 		}
 
-		/// <summary>Calls the method of that name, private ones too, on each behaviour of this object.</summary>
+		/// <summary>Calls the method of that name, private ones too, on each component of this object.</summary>
 		public void SendMessage (string methodName) {
 			foreach (Component component in components.ToList ())
 				Engine.Call (component, methodName);
