@@ -209,9 +209,9 @@ public class GameManager : MonoBehaviour {
 				MainController.LevelsTimes[levelNum] = (int)elapsedTime;
 
 
-				// Silver writes stars only when no gold or bronze star is saved, so a better saved
+				// Silver writes stars only when no gold star is saved, so a better saved
 				// result is not overwritten.
-				if(!MadLevelManager.MadLevelProfile.GetLevelBoolean(MadLevelManager.MadLevel.currentLevelName,"star_1") && !MadLevelManager.MadLevelProfile.GetLevelBoolean(MadLevelManager.MadLevel.currentLevelName,"star_3")){
+				if(!MadLevelManager.MadLevelProfile.GetLevelBoolean(MadLevelManager.MadLevel.currentLevelName,"star_1")){
 
 					MadLevelManager.MadLevelProfile.SetLevelBoolean(MadLevelManager.MadLevel.currentLevelName,"star_2",true);
 					MadLevelManager.MadLevelProfile.SetLevelBoolean(MadLevelManager.MadLevel.currentLevelName,"star_1",false);

@@ -120,6 +120,11 @@ public class LevelTests {
 		Play ("gold first", 2.5f);
 		Play ("silver first", 2.5f);
 		Play ("silver first", 4f);
+		Play ("bronze first", 4f);
+		int total = Money.TotalMoney;
+		Play ("bronze first", 2.5f);
+		Assert.Equal (total + 100, Money.TotalMoney);
+		Assert.True (MadLevelProfile.GetLevelBoolean ("bronze first", "star_2") && !MadLevelProfile.GetLevelBoolean ("bronze first", "star_3"));
 		Assert.True (MadLevelProfile.GetLevelBoolean ("gold first", "star_1"));
 		Assert.True (MadLevelProfile.GetLevelBoolean ("silver first", "star_2"));
 		Assert.False (MadLevelProfile.GetLevelBoolean ("gold first", "star_2") || MadLevelProfile.GetLevelBoolean ("silver first", "star_3"));
