@@ -323,9 +323,8 @@ public class GameManager : MonoBehaviour {
 	/// at 60.
 	/// </summary>
 	public void FormatTime(float time){
-		float timep =  time;
-		int min = (int)((timep / 60) % 60);
-		int sec = (int)(timep) % 60;
+		int min = (int)((time / 60) % 60);
+		int sec = (int)(time) % 60;
 		int ms 	= (int)(time * 100.0f);
 		ms %=100;
 
