@@ -39,12 +39,10 @@ public class GameTimer : MonoBehaviour {
 	 /// Example: 125.5 s gives "02:05:50". The ms part is hundredths of a second.
 	 /// </summary>
 	 string  FormatTime(float time){
-		float timep =  time;
-		int min = (int)((timep / 60) % 60);
-		int sec = (int)(timep) % 60;
+		int min = (int)((time / 60) % 60);
+		int sec = (int)(time) % 60;
 		int ms 	= (int)(time * 100.0f);
 		ms %=100;
-		string npp = min.ToString("00") +":"+sec.ToString ("00")+":"+ ms.ToString ("00");
-		return npp;
+		return min.ToString("00") +":"+sec.ToString ("00")+":"+ ms.ToString ("00");
 	}
 }
